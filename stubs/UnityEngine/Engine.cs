@@ -235,7 +235,7 @@ namespace UnityEngine {
 	public static class Time {
 		public static float timeScale = 1;
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
+		internal static float unscaledDeltaTime;
 		public static float timeSinceLevelLoad { get; internal set; }
 		internal static double time;
 	}

@@ -16,7 +16,7 @@ namespace UnityEngine {
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+		internal static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
@@ -104,7 +104,7 @@ namespace UnityEngine {
 			return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, t / 4, (r.y - u.x) / t);
 		}
 
-		public static float Angle (Quaternion a, Quaternion b) {
+		internal static float Angle (Quaternion a, Quaternion b) {
 			float d = Math.Min(Math.Abs(Dot(a, b)), 1);
 			return d > 1 - 1e-6f ? 0 : (float)(Math.Acos(d) * 360 / Math.PI);
 		}
@@ -148,7 +148,7 @@ namespace UnityEngine {
 		public float r, g, b, a;
 		public Color (float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color red { get { return new Color(1, 0, 0); } }
-		public static Color white { get { return new Color(1, 1, 1); } }
+		internal static Color white { get { return new Color(1, 1, 1); } }
 	}
 
 	public static class Random {

@@ -69,7 +69,8 @@ namespace UnityEngine {
 
 		// Static state such as ProjectData stays; the scene's objects and their invokes go.
 		public static void LoadScene (string name) {
-			foreach (GameObject go in objects.ToArray()) ForTree(go, Erase);
+			// The list holds children too, so each object is erased once.
+			foreach (GameObject go in objects.ToArray()) Erase(go);
 			objects.Clear();
 			invokes.Clear();
 			doomed.Clear();
@@ -163,10 +164,7 @@ namespace UnityEngine {
 
 		// Sends OnTriggerEnter to both objects of each pair of spheres that has begun to overlap.
 		static void Triggers () {
-			List<SphereCollider> spheres = new List<SphereCollider>();
-			foreach (GameObject go in objects)
-				if (go.activeInHierarchy)
-					foreach (SphereCollider s in go.GetComponents<SphereCollider>()) if (s.enabled) spheres.Add(s);
+			List<SphereCollider> spheres = Object.FindObjectsOfType<SphereCollider>().Where(s => s.enabled).ToList();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			List<(SphereCollider, SphereCollider)> entered = new List<(SphereCollider, SphereCollider)>();
 			for (int i = 0; i < spheres.Count; i++)

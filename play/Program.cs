@@ -37,7 +37,7 @@ public static class Program {
 			Tap(w[1], w[2], w.Length > 3 ? int.Parse(w[3]) : (int?)null);
 			break;
 		case "stick":
-			GameObject.Find(w[1] == "L" ? "joystickL" : "joystickR").GetComponent<UIJoystick>().position = new Vector2(Number(w[2]), Number(w[3]));
+			Stick(w[1] == "L", Number(w[2]), Number(w[3]));
 			break;
 		case "key":
 			Engine.HoldKey(KeyCode.Escape);
@@ -66,17 +66,27 @@ public static class Program {
 		Engine.Step();
 	}
 
+	// Touching the left stick sends MoveStart to the player, and letting it go MoveStop.
+	static void Stick (bool left, float x, float y) {
+		UIJoystick stick = GameObject.Find(left ? "joystickL" : "joystickR").GetComponent<UIJoystick>();
+		bool wasHeld = stick.position.x != 0 || stick.position.y != 0, held = x != 0 || y != 0;
+		stick.position = new Vector2(x, y);
+		if (left && held != wasHeld) GameObject.FindGameObjectWithTag("Player").SendMessage(held ? "MoveStart" : "MoveStop");
+	}
+
 	// What the screen would show.
 	static void Show () {
+		Engine.StartScripts();
 		GameObject ui = GameObject.Find("UI");
 		if (ui == null) {
 			Console.WriteLine("title screen");
+			World(null);
 			return;
 		}
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			Console.WriteLine(label.gameObject.name + ": " + label.text.Replace("\n", " | "));
 		Console.WriteLine("shown: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Transform>()
-			.Where(t => t.gameObject.GetComponent<UILabel>() == null && Under(t, ui.transform) && t.gameObject != ui && t.parent.gameObject.name != "Radar")
+			.Where(t => t.gameObject.GetComponent<UILabel>() == null && Under(t, g => g == ui) && t.gameObject != ui && t.parent.gameObject.name != "Radar")
 			.Select(t => t.gameObject.GetComponent<TweenPosition>() == null ? t.gameObject.name : t.gameObject.name + " at y " + t.localPosition.y)));
 		Transform player = GameObject.FindGameObjectWithTag("Player").transform;
 		Transform turret = GameObject.Find("topMain").transform;
@@ -85,10 +95,30 @@ public static class Program {
 			Console.WriteLine(e.name + " at " + e.transform.position + ", distance " + (e.transform.position - player.position).magnitude.ToString("F1"));
 		foreach (Transform mark in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent != null && t.parent.gameObject.name == "Radar"))
 			Console.WriteLine("radar " + mark.gameObject.name + " at " + mark.localPosition);
+		World(ui);
 	}
 
-	static bool Under (Transform t, Transform root) {
-		for (; t != null; t = t.parent) if (t == root) return true;
+	// The drawn objects outside the UI, counted by name; enemies and supplies are listed by place
+	// already. The ground is given as the area that its tiles cover.
+	static void World (GameObject ui) {
+		InfiniteTerrain ground = UnityEngine.Object.FindObjectsOfType<InfiniteTerrain>().FirstOrDefault();
+		GameObject[] tiles = ground == null ? new GameObject[0] : ground.groundGrid.Append(ground.gameObject).ToArray();
+		Console.WriteLine("world: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Transform>()
+			.Where(t => Drawn(t.gameObject) && !tiles.Contains(t.gameObject) && !Under(t, g => g == ui || g.CompareTag("Enemy") || g.CompareTag("Reload")))
+			.GroupBy(t => t.gameObject.name).Select(g => g.Key + " x" + g.Count())));
+		if (ground == null) return;
+		float x0 = tiles.Min(g => g.transform.position.x), z0 = tiles.Min(g => g.transform.position.z);
+		float x1 = tiles.Max(g => g.transform.position.x) + ground.defaultSize, z1 = tiles.Max(g => g.transform.position.z) + ground.defaultSize;
+		Console.WriteLine("ground from (" + x0 + ", " + z0 + ") to (" + x1 + ", " + z1 + ")");
+	}
+
+	static bool Drawn (GameObject go) {
+		ParticleSystem particles = go.GetComponent<ParticleSystem>();
+		return go.GetComponent<Renderer>() != null || particles != null && particles.startSize > 0;
+	}
+
+	static bool Under (Transform t, Func<GameObject, bool> match) {
+		for (; t != null; t = t.parent) if (match(t.gameObject)) return true;
 		return false;
 	}
 

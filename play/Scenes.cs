@@ -163,7 +163,9 @@ public static class Scenes {
 		pc.effectSmoke = Obj("effectSmoke", player);
 		pc.effectSmoke.AddComponent<ParticleSystem>();
 		pc.effectDamage = Obj("effectDamage", player);
+		pc.effectDamage.AddComponent<ParticleSystem>();
 		pc.effectSupplyHP = Obj("effectSupplyHP", player);
+		pc.effectSupplyHP.AddComponent<ParticleSystem>();
 		for (int i = 0; i < pc.markHP.Length; i++) pc.markHP[i] = Obj("markHP" + (i + 1), hud, active: false);
 		// A hull and a turret for each class level, the models lying as the tank's imported art
 		// does (the start turns them by -90 about x).

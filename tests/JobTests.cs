@@ -62,9 +62,12 @@ public class JobTests {
 		Do("tap GameController GameStart", "stick L 1 0", "wait 2");
 		Assert.True(Vector3.Angle(Player.forward, new Vector3(1, 0, 0)) < 2);
 		Assert.True(Player.position.x > 2);
+		ParticleSystem smoke = Get<ParticleSystem>("effectSmoke");
+		Assert.True(smoke.startSize > 0);
 		float x = Player.position.x;
 		Do("stick L 0 0", "wait 0.5");
 		Assert.True(Player.position.x > x + 0.2f);
+		Assert.Equal(0, smoke.startSize);
 		x = Player.position.x;
 		Do("wait 0.6");
 		x = Player.position.x;
@@ -293,10 +296,13 @@ public class JobTests {
 
 	[Fact]
 	public void Job14_SignInSavesTheName_AHigherLoadedScoreBecomesTheHighScore () {
+		PlayerPrefs.SetString("userName", "");
 		Begin();
-		Assert.Equal(Environment.UserName, PlayerPrefs.GetString("userName"));
-		Do("tap GPGManager SignIn");
+		// The service answers in a later frame.
+		Assert.Equal("Try Login..", Text("ShowLog"));
+		Do("wait 0.1");
 		Assert.Equal("Succes Log in : Google Play", Text("ShowLog"));
+		Assert.Equal(Environment.UserName, PlayerPrefs.GetString("userName"));
 		Do("tap GPGManager ReportScore 500", "tap GPGManager GetScore");
 		Assert.Equal(500, ProjectData.highScore);
 		Assert.Equal(8, ProjectData.classLevel);
@@ -305,6 +311,8 @@ public class JobTests {
 		Assert.Equal(7, Output("tap GPGManager ShowAchievementUI").Split("Achievement ").Length - 1);
 		Do("tap GPGManager SignOut");
 		Assert.Equal("Sign OUT!!!\n", Text("ShowLog"));
+		Assert.Contains("Leaderboard " + Environment.UserName + " 500", Output("tap GPGManager ShowLeaderboardUI"));
+		Assert.True(Social.localUser.authenticated);
 	}
 
 	[Fact]

@@ -1,6 +1,6 @@
-// Stand-in for the Google Play Games sign-in service: it signs in the machine's user and keeps the
-// achievements and leaderboard scores it is given in memory, printing them where the service
-// would show its screens.
+// Stand-in for the Google Play Games sign-in service: it signs in the machine's user, answering in
+// the next frame as the service does after its sign-in screen, and keeps the achievements and
+// leaderboard scores it is given in memory, printing them where the service would show its screens.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,9 +13,11 @@ namespace GooglePlayGames {
 			public bool authenticated { get; set; }
 			public string userName { get; set; }
 			public void Authenticate (Action<bool> callback) {
-				authenticated = true;
-				userName = Environment.UserName;
-				callback(true);
+				Engine.later.Add(() => {
+					authenticated = true;
+					userName = Environment.UserName;
+					callback(true);
+				});
 			}
 		}
 

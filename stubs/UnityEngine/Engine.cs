@@ -24,6 +24,9 @@ namespace UnityEngine {
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<(Object obj, double due)> doomed = new List<(Object, double)>();
 		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+		// Answers of outside services; a frame hands back those given before it began, and a scene
+		// load keeps them.
+		internal static List<Action> later = new List<Action>();
 		internal static string nextScene;
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -53,10 +56,12 @@ namespace UnityEngine {
 			Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
-			foreach (MonoBehaviour b in Live())
-				if (!b.started) { b.started = true; Call(b, "Start", null); }
+			List<Action> answers = later;
+			later = new List<Action>();
+			StartScripts();
 			while (fixedTime + 0.02 <= Time.time) { fixedTime += 0.02; Each("FixedUpdate"); }
 			Each("Update");
+			answers.ForEach(a => a());
 			RunInvokes();
 			Each("LateUpdate");
 			Triggers();
@@ -65,6 +70,12 @@ namespace UnityEngine {
 			doomed.RemoveAll(d => d.due <= Time.time);
 			foreach ((Object obj, double t) in due) Remove(obj);
 			if (nextScene != null) LoadScene(nextScene);
+		}
+
+		// Start runs before a script's first frame, and so before that frame is drawn.
+		public static void StartScripts () {
+			foreach (MonoBehaviour b in Live())
+				if (!b.started) { b.started = true; Call(b, "Start", null); }
 		}
 
 		// Static state such as ProjectData stays; the scene's objects and their invokes go.

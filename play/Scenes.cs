@@ -26,6 +26,12 @@ public static class Scenes {
 		return go;
 	}
 
+	static GameObject Particles (string name, GameObject parent) {
+		GameObject go = Obj(name, parent);
+		go.AddComponent<ParticleSystem>();
+		return go;
+	}
+
 	static UILabel Label (string name, GameObject parent) {
 		return Obj(name, parent).AddComponent<UILabel>();
 	}
@@ -160,12 +166,9 @@ public static class Scenes {
 		pc.joystickL = Obj("joystickL", hud).AddComponent<UIJoystick>();
 		pc.joystickR = Obj("joystickR", hud).AddComponent<UIJoystick>();
 		pc.caterpillar = Art("caterpillar", player);
-		pc.effectSmoke = Obj("effectSmoke", player);
-		pc.effectSmoke.AddComponent<ParticleSystem>();
-		pc.effectDamage = Obj("effectDamage", player);
-		pc.effectDamage.AddComponent<ParticleSystem>();
-		pc.effectSupplyHP = Obj("effectSupplyHP", player);
-		pc.effectSupplyHP.AddComponent<ParticleSystem>();
+		pc.effectSmoke = Particles("effectSmoke", player);
+		pc.effectDamage = Particles("effectDamage", player);
+		pc.effectSupplyHP = Particles("effectSupplyHP", player);
 		for (int i = 0; i < pc.markHP.Length; i++) pc.markHP[i] = Obj("markHP" + (i + 1), hud, active: false);
 		// A hull and a turret for each class level, the models lying as the tank's imported art
 		// does (the start turns them by -90 about x).

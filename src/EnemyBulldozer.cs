@@ -146,6 +146,8 @@ using UnityEngine;
 	void  ToBackward(){
 		// Backs away for stopTime, then returns to normal tracking.
 		stopMobile = 2 ;
+		// The player is let go here, so dying later must not release it from another stop.
+		collObject = null ;
 		//启动mobile
 		Invoke("StartMobile", stopTime) ;
 		//钢铁侠恢复移动

@@ -53,7 +53,7 @@ public class EnemyCreator : MonoBehaviour {
 	void RandomCreatePosition () {
 		// The angle is in radians, and only x and z are offset, so spawns sit at the player's
 		// height.
-		float ang = Random.Range(0.0f, 7.28f);
+		float ang = Random.Range(0.0f, 2f * Mathf.PI);
 		createPositon = player.transform.position + new Vector3(createRadius * Mathf.Cos(ang),0,createRadius * Mathf.Sin(ang));		
 	}
 	

@@ -112,8 +112,8 @@ public class GPGManager : MonoBehaviour
 				}
 			});
 		}
-
-		Social.ShowAchievementsUI ();
+		else
+			Social.ShowAchievementsUI ();
 	} //=======================ShowAchievementUI
 
 	public void ReportScore (int score)
@@ -173,6 +173,7 @@ public class GPGManager : MonoBehaviour
 				}
 			});
 		}
-		PlayGamesPlatform.Instance.ShowLeaderboardUI();
+		else
+			PlayGamesPlatform.Instance.ShowLeaderboardUI();
 	}//===========================ShowLeaderboardUI
 }

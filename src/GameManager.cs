@@ -210,9 +210,9 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void SendUnityAnalytics(){					//Send play result with Unity analytics
-		// For example, a playTime of 125.6 gives minute 2 and second 6, sent as "02:06".
+		// For example, a playTime of 125.6 gives minute 2 and second 5, sent as "02:05".
 		float minute = Mathf.Floor (ProjectData.playTime / 60);
-		float second = Mathf.RoundToInt (ProjectData.playTime % 60);
+		float second = Mathf.Floor (ProjectData.playTime % 60);
 		string timeText = string.Format ("{0:00}", minute) + ":" + string.Format ("{0:00}", second);
 		string eventName = "gameOver";
 		var param = new System.Collections.Generic.Dictionary<string, object>(){

@@ -152,7 +152,7 @@ public class PlayerControl : MonoBehaviour {
 			// _speedPushAttack drops by 30 per second, so a push starting at 10 lasts about a
 			// third of a second. pushDirection is not normalised, so the push grows with distance
 			// from dir.
-			thisTransform.Translate(pushDirection * Time.deltaTime * _speedPushAttack);
+			thisTransform.Translate(pushDirection * Time.deltaTime * _speedPushAttack, Space.World);
 			
 			if(_speedPushAttack > 0){
 				_speedPushAttack -= Time.deltaTime * 30f;

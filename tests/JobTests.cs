@@ -144,7 +144,8 @@ public class JobTests {
 		Do("tap GameController GameStart", "tap Player TempInvincible");
 		Spawn(4, 2, 0);
 		Do("wait 0.5");
-		Assert.True(Player.position.magnitude > 0.5f);
+		// Pushed away from the excavator in the world, whatever the hull's heading.
+		Assert.True(Player.position.x < -0.5f);
 		GameObject heli = Spawn(2, 15, 0);
 		float nearest = 99;
 		for (int i = 0; i < 30 && heli; i++) {

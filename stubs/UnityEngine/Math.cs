@@ -137,6 +137,7 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
+		public const float PI = (float)Math.PI;
 		public static float Floor (float f) { return (float)Math.Floor(f); }
 		// Math.Round rounds halves to even, as Unity's RoundToInt does.
 		public static int RoundToInt (float f) { return (int)Math.Round(f); }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum Space { World, Self }
 
 	public class Object {
 		public string name;
@@ -181,8 +182,9 @@ namespace UnityEngine {
 
 		internal Vector3 TransformPoint (Vector3 p) { return position + rotation * Scale(lossyScale, p, false); }
 
-		// Moves along the object's own axes.
+		// Moves along the object's own axes, or along the world's with Space.World.
 		public void Translate (Vector3 translation) { position = position + rotation * translation; }
+		public void Translate (Vector3 translation, Space relativeTo) { position = position + (relativeTo == Space.World ? translation : rotation * translation); }
 
 		public Transform Find (string name) { return children.Find(c => c.gameObject.name == name); }
 	}

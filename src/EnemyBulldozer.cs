@@ -100,7 +100,7 @@ using UnityEngine;
 		
 		//判断HP是否小于等于0，是则执行爆炸 分数增加
 		if (hp <= 0) {
-			Object ex = Instantiate (explosion, thisTransform.position, thisTransform.rotation);
+			Instantiate (explosion, thisTransform.position, thisTransform.rotation);
 			//为游戏控制器添加分数
 			gameManager.SendMessage ("GetPoint",getPoint);
 			//判断是否有碰撞对象

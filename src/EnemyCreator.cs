@@ -59,7 +59,7 @@ public class EnemyCreator : MonoBehaviour {
 	
 	void CreateSupplyLife () {
 		RandomCreatePosition();
-		var newEnemy = Instantiate( supplyLife, createPositon, Quaternion.identity );
+		Instantiate( supplyLife, createPositon, Quaternion.identity );
 	}
 	
 	void CreateEnemy0 () {
@@ -68,7 +68,7 @@ public class EnemyCreator : MonoBehaviour {
 		if(ProjectData.currentStatus == 1) {
 			tempCountEnemy1++;
 			RandomCreatePosition();
-			var newEnemy = Instantiate( enemyType[0], createPositon, Quaternion.identity );
+			Instantiate( enemyType[0], createPositon, Quaternion.identity );
 			// Each spawn shrinks the interval by subtractRatioSec until it is no longer above
 			// createMinTimeSec. The last step can go below the minimum: 3.2 with step 0.5 and min
 			// 3 ends at 2.7.
@@ -85,7 +85,7 @@ public class EnemyCreator : MonoBehaviour {
 		if(ProjectData.currentStatus == 1) {
 			tempCountEnemy2++;
 			RandomCreatePosition();
-			var newEnemy = Instantiate( enemyType[1], createPositon, Quaternion.identity );
+			Instantiate( enemyType[1], createPositon, Quaternion.identity );
 			if(createRatioSec[1] > createMinTimeSec[1])	{
 				createRatioSec[1] -= subtractRatioSec[1];
 			}
@@ -100,7 +100,7 @@ public class EnemyCreator : MonoBehaviour {
 		if(ProjectData.currentStatus == 1) {
 			tempCountEnemy3++;
 			RandomCreatePosition();
-			var newEnemy = Instantiate( enemyType[2], createPositon, Quaternion.identity );
+			Instantiate( enemyType[2], createPositon, Quaternion.identity );
 			if(createRatioSec[2] > createMinTimeSec[2])	{
 				createRatioSec[2] -= subtractRatioSec[2];
 			}
@@ -113,7 +113,7 @@ public class EnemyCreator : MonoBehaviour {
 		if(ProjectData.currentStatus == 1) {
 			tempCountEnemy4++;
 			RandomCreatePosition();
-			var newEnemy = Instantiate( enemyType[3], createPositon, Quaternion.identity );
+			Instantiate( enemyType[3], createPositon, Quaternion.identity );
 			if(createRatioSec[3] > createMinTimeSec[3])	{
 				createRatioSec[3] -= subtractRatioSec[3];
 			}
@@ -127,7 +127,7 @@ public class EnemyCreator : MonoBehaviour {
 		if(ProjectData.currentStatus == 1) {
 			tempCountEnemy5++;
 			RandomCreatePosition();
-			var newEnemy = Instantiate( enemyType[4], createPositon, Quaternion.identity );
+			Instantiate( enemyType[4], createPositon, Quaternion.identity );
 			if(createRatioSec[4] > createMinTimeSec[4])	{
 				createRatioSec[4] -= subtractRatioSec[4];
 			}
@@ -141,7 +141,7 @@ public class EnemyCreator : MonoBehaviour {
 		if(ProjectData.currentStatus == 1) {
 			tempCountEnemy6++;
 			RandomCreatePosition();
-			var newEnemy = Instantiate( enemyType[5], createPositon, Quaternion.identity );
+			Instantiate( enemyType[5], createPositon, Quaternion.identity );
 			if(createRatioSec[5] > createMinTimeSec[5])	{
 				createRatioSec[5] -= subtractRatioSec[5];
 			}

@@ -64,7 +64,7 @@ public class EnemyExcavator : MonoBehaviour {
 	void ApplyDamage (int i){
 		hp -= i;
 		if(hp <= 0) {
-			var newExplosion = Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
+			Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
 			gameManager.SendMessage("GetPoint", getPoint);
 			// The collider is switched off so no further contacts register during the 0.07 s
 			// before destruction.
@@ -86,7 +86,7 @@ public class EnemyExcavator : MonoBehaviour {
 			Coll.gameObject.SendMessage("PushTank", thisTransform.position);
 			Coll.gameObject.SendMessage("StartMobile");
 			Vector3 effPosition = new Vector3(Coll.gameObject.transform.position.x,Coll.gameObject.transform.position.y+0.3f,Coll.gameObject.transform.position.z);
-			var newEffColl = Instantiate(effColl, effPosition, thisTransform.rotation);
+			Instantiate(effColl, effPosition, thisTransform.rotation);
 		}
 	}	
 	void SelfDestory(){

@@ -19,7 +19,7 @@ public class EnemyMissile : MonoBehaviour {
 		thisTransform.Translate(Vector3.forward * speed);
 		if(thisTransform.position.y <= 0)
 		{
-			var newExplosion = Instantiate( explosion, thisTransform.position, thisTransform.rotation );
+			Instantiate( explosion, thisTransform.position, thisTransform.rotation );
 			Destroy(gameObject);
 		}
 	}
@@ -27,7 +27,7 @@ public class EnemyMissile : MonoBehaviour {
 		if (Coll.CompareTag("Player")) {
 			// On hitting the player it deals damage and removes itself.
 			Coll.gameObject.SendMessage("ApplyDamage", damage);
-			var newExplosion = Instantiate( explosion, thisTransform.position, thisTransform.rotation );
+			Instantiate( explosion, thisTransform.position, thisTransform.rotation );
 			Destroy(gameObject);
 		}
 	}

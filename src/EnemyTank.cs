@@ -118,7 +118,7 @@ public class EnemyTank : MonoBehaviour {
 	void ApplyDamage (int i){
 		hp -= i;
 		if(hp <= 0) {
-			var newExplosion = Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
+			Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
 			gameManager.SendMessage("GetPoint", getPoint);
 			thisTransform.GetComponent<SphereCollider>().enabled = false;
 			Destroy	(gameObject,0.07f);
@@ -132,7 +132,7 @@ public class EnemyTank : MonoBehaviour {
 	void OnTriggerEnter (Collider Coll)	{
 		if(Coll.CompareTag("Player"))	{
 			Coll.gameObject.SendMessage("ApplyDamage", damage);
-			var newExplosion = Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
+			Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
 			// Ramming the player costs this tank itself, and no points are awarded.
 			Destroy	(gameObject);
 		}

@@ -116,7 +116,7 @@ public class EnemyTankB : MonoBehaviour {
 	void ApplyDamage (int i){
 		hp -= i;
 		if(hp <= 0) {
-			var newExplosion = Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
+			Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
 			gameManager.SendMessage("GetPoint", getPoint);
 			// The collider is switched off so no further contacts register during the 0.07 s
 			// before destruction.
@@ -132,7 +132,7 @@ public class EnemyTankB : MonoBehaviour {
 	void OnTriggerEnter (Collider Coll)	{
 		if(Coll.CompareTag("Player"))	{
 			Coll.gameObject.SendMessage("ApplyDamage", damage);
-			var newExplosion = Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
+			Instantiate(explosion, thisTransform.position, thisTransform.rotation);	
 			// Ramming the player destroys this tank without awarding points.
 			Destroy	(gameObject);
 		}

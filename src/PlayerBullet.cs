@@ -20,7 +20,7 @@ public class PlayerBullet : MonoBehaviour {
 		if (Coll.CompareTag("Enemy")) {
 			// Not every enemy takes damage (the helicopter has no ApplyDamage).
 			Coll.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
-			var newExplosion = Instantiate( explosion, thisTransform.position, thisTransform.rotation );
+			Instantiate( explosion, thisTransform.position, thisTransform.rotation );
 			Destroy(gameObject);
 		}
 	}

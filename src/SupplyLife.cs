@@ -9,7 +9,7 @@ public class SupplyLife : MonoBehaviour {
 		if(Coll.CompareTag("Player")){
 			// Any player component with a SupplyHP method receives 1.
 			Coll.gameObject.SendMessage("SupplyHP", 1);
-			GameObject effect = Instantiate(effectSupplyHp, transform.position, transform.rotation) as GameObject;
+			Instantiate(effectSupplyHp, transform.position, transform.rotation);
 			Destroy(gameObject);
 		}
 	}

@@ -297,16 +297,15 @@ public class PlayerControl : MonoBehaviour {
 		
 		// The hull is unrotated while the model is created, so the model's rotation relative to
 		// the hull is exactly -90 about X. The hull is then turned to -125 and the turret to +125.
-		thisTransform.rotation = Quaternion.Euler(0,0,0);
+		thisTransform.rotation = Quaternion.identity;
 		Quaternion _toRotation  = Quaternion.Euler(-90f, 0f, 0f);
 		// tankSelection is 1-based. tankBottom, tankTop and pageMark each need an entry for every
 		// value it can take.
 		playerBottom = (GameObject)Instantiate(tankBottom[ProjectData.tankSelection - 1], thisTransform.position, _toRotation);
 		playerBottom.transform.parent = thisTransform;
 		thisTransform.rotation = Quaternion.Euler(0,-125,0);
-		topMain.transform.rotation = Quaternion.Euler(0,0,0);
-		Quaternion _toRotation2  = Quaternion.Euler(-90f, 0f, 0f);
-		playerTop = (GameObject)Instantiate(tankTop[ProjectData.tankSelection - 1], topMain.position, _toRotation2);
+		topMain.transform.rotation = Quaternion.identity;
+		playerTop = (GameObject)Instantiate(tankTop[ProjectData.tankSelection - 1], topMain.position, _toRotation);
 		playerTop.transform.parent = topMain;
 		topMain.transform.rotation = Quaternion.Euler(0,125,0);
 

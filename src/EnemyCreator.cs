@@ -45,10 +45,9 @@ public class EnemyCreator : MonoBehaviour {
 		TempCount();
 	}
 	void TempCount () {
-		string temp = "E1 :" + tempCountEnemy1.ToString() + "\nE2 :" + tempCountEnemy2.ToString() 
+		LabelenemyCount.text = "E1 :" + tempCountEnemy1.ToString() + "\nE2 :" + tempCountEnemy2.ToString() 
 			+ " \nE3 :"+ tempCountEnemy3.ToString()+ " \nE4 :"+ tempCountEnemy4.ToString()
 			+ " \nE5 :"+ tempCountEnemy5.ToString()+ " \nE6 :"+ tempCountEnemy6.ToString();
-		LabelenemyCount.text = temp;
 	}
 	void RandomCreatePosition () {
 		// The angle is in radians, and only x and z are offset, so spawns sit at the player's

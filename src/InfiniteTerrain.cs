@@ -17,7 +17,7 @@ public class InfiniteTerrain : MonoBehaviour
 	}
 	
 	void CheckPositon(){
-		Vector3 playerPosition = new Vector3(PlayerObject.transform.position.x, PlayerObject.transform.position.y, PlayerObject.transform.position.z);
+		Vector3 playerPosition = PlayerObject.transform.position;
 		GameObject moveObject = null;
 		int moveIndex1 = 0;
 		int moveIndex2 = 0;

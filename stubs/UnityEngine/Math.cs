@@ -139,8 +139,6 @@ namespace UnityEngine {
 	public static class Mathf {
 		public const float PI = (float)Math.PI;
 		public static float Floor (float f) { return (float)Math.Floor(f); }
-		// Math.Round rounds halves to even, as Unity's RoundToInt does.
-		public static int RoundToInt (float f) { return (int)Math.Round(f); }
 		public static float Cos (float f) { return (float)Math.Cos(f); }
 		public static float Sin (float f) { return (float)Math.Sin(f); }
 	}

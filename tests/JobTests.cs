@@ -6,12 +6,12 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// One test for each job of the game, numbered as in the list of jobs.
+/// One test for each job of the game, as a player does it.
 /// </summary>
 public class JobTests {
 
 	[Fact]
-	public void Job01_TitleLoadsTheGameAfterCountDown_WheelMarksFadeAndGo () {
+	public void TitleLoadsTheGameAfterCountDown_WheelMarksFadeAndGo () {
 		Begin(scene: "1_title");
 		Get<TitleManager>("TitleManager").countDown = 4;
 		Do("wait 0.2");
@@ -29,7 +29,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job02_TankChoiceChangesLabelPageAndModelAndIsSaved () {
+	public void TankChoiceChangesLabelPageAndModelAndIsSaved () {
 		Begin();
 		Do("tap Player changeTankRight");
 		Assert.Equal("2", Text("labelTankNum"));
@@ -47,7 +47,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job03_GameStartClosesTheReadyMenuAndStartsTheEnemies () {
+	public void GameStartClosesTheReadyMenuAndStartsTheEnemies () {
 		Begin();
 		Assert.False(Shown("EnemyCreator"));
 		Do("tap GameController GameStart");
@@ -57,7 +57,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job04_HullFollowsTheLeftStickAndCoasts_TurretFollowsTheRightStick () {
+	public void HullFollowsTheLeftStickAndCoasts_TurretFollowsTheRightStick () {
 		Begin();
 		Do("tap GameController GameStart", "stick L 1 0", "wait 2");
 		Assert.True(Vector3.Angle(Player.forward, new Vector3(1, 0, 0)) < 2);
@@ -81,7 +81,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job05_ShotsKillAnEnemyAndItsPointsReachTheScore () {
+	public void ShotsKillAnEnemyAndItsPointsReachTheScore () {
 		Begin();
 		Do("tap GameController GameStart");
 		Kill();
@@ -91,7 +91,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job06_EnemiesSpawnOnTheRadiusFasterAndFaster_SuppliesAppear () {
+	public void EnemiesSpawnOnTheRadiusFasterAndFaster_SuppliesAppear () {
 		Begin();
 		Do("tap GameController GameStart", "tap Player TempInvincible", "wait 2.1");
 		Assert.InRange((All<EnemyTank>()[0].transform.position - Player.position).magnitude, 19.8f, 20.2f);
@@ -104,7 +104,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job07_EnemyTankChasesThePlayerAndFiresInRange () {
+	public void EnemyTankChasesThePlayerAndFiresInRange () {
 		Begin();
 		Do("tap GameController GameStart", "tap Player TempInvincible");
 		Transform front = Player.Find("targetFront");
@@ -123,7 +123,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job07_BulldozerStopsThePlayerBacksOffAndLetsItGo () {
+	public void BulldozerStopsThePlayerBacksOffAndLetsItGo () {
 		Begin();
 		Do("tap GameController GameStart", "tap Player TempInvincible", "stick L 1 0");
 		GameObject dozer = Spawn(3, 2, 0);
@@ -139,7 +139,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job07_ExcavatorPushesThePlayer_HelicopterClosesInAndPasses () {
+	public void ExcavatorPushesThePlayer_HelicopterClosesInAndPasses () {
 		Begin();
 		Do("tap GameController GameStart", "tap Player TempInvincible");
 		Spawn(4, 2, 0);
@@ -157,7 +157,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job07_MissilesBurstOnTheGround_FarEnemiesRemoveThemselves () {
+	public void MissilesBurstOnTheGround_FarEnemiesRemoveThemselves () {
 		Begin();
 		Do("tap GameController GameStart", "tap Player TempInvincible");
 		GameObject far = Spawn(0, 40, 0, 0);
@@ -171,7 +171,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job08_DamageDropsHPWithAGrace_InvincibilityKeepsIt_ZeroEndsTheRound () {
+	public void DamageDropsHPWithAGrace_InvincibilityKeepsIt_ZeroEndsTheRound () {
 		Begin();
 		Do("tap GameController GameStart");
 		Assert.Contains("Vibrate", Hit());
@@ -193,7 +193,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job09_SupplyGivesBackOneHPUpToThree () {
+	public void SupplyGivesBackOneHPUpToThree () {
 		Begin();
 		Do("tap GameController GameStart");
 		Hit();
@@ -210,7 +210,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job10_GameOverShowsTheResultSavesTheRecordRaisesTheClassAndRestarts () {
+	public void GameOverShowsTheResultSavesTheRecordRaisesTheClassAndRestarts () {
 		Begin();
 		Get<GameManager>("GameController").levelUpScore[0] = 3;
 		Do("tap GameController GameStart");
@@ -237,7 +237,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job11_MenusPauseAndResume_EscapeOpensTheExitPopupOrClosesTheMenu () {
+	public void MenusPauseAndResume_EscapeOpensTheExitPopupOrClosesTheMenu () {
 		Begin();
 		Do("key escape");
 		Assert.True(Shown("popupExit") && !Shown("menuReady"));
@@ -266,7 +266,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job12_RadarMarksNearEnemiesAndPinsFarSuppliesAtTheEdge () {
+	public void RadarMarksNearEnemiesAndPinsFarSuppliesAtTheEdge () {
 		Begin();
 		Do("tap GameController GameStart");
 		Spawn(0, 10, 0, 0);
@@ -285,7 +285,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job13_GroundTilesMoveSoThePlayersTileIsTheCentre () {
+	public void GroundTilesMoveSoThePlayersTileIsTheCentre () {
 		Begin();
 		Player.position = new Vector3(100, 0, 0);
 		Do("wait 3.1");
@@ -296,7 +296,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job14_SignInSavesTheName_AHigherLoadedScoreBecomesTheHighScore () {
+	public void SignInSavesTheName_AHigherLoadedScoreBecomesTheHighScore () {
 		PlayerPrefs.SetString("userName", "");
 		Begin();
 		// The service answers in a later frame.
@@ -317,7 +317,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job15_NoAdsPurchaseRemovesTheAdsNowAndInTheNextScene () {
+	public void NoAdsPurchaseRemovesTheAdsNowAndInTheNextScene () {
 		Begin();
 		GameObject.Find("GameController").SendMessage("CompletePurchasingNoAds");
 		Engine.Step();
@@ -332,7 +332,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void Job16_ProgressOfOneRunIsReadInTheNext () {
+	public void ProgressOfOneRunIsReadInTheNext () {
 		string dir = Directory.CreateTempSubdirectory().FullName;
 		Run(dir, "wait 3.5\ntap Player changeTankRight\ntap GPGManager ReportScore 500\ntap GPGManager GetScore\n");
 		Assert.DoesNotContain("500", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));

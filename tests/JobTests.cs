@@ -68,7 +68,6 @@ public class JobTests {
 		Do("stick L 0 0", "wait 0.5");
 		Assert.True(Player.position.x > x + 0.2f);
 		Assert.Equal(0, smoke.startSize);
-		x = Player.position.x;
 		Do("wait 0.6");
 		x = Player.position.x;
 		Do("wait 0.5");
